@@ -24,6 +24,12 @@ public class IAPManager : MonoBehaviour
         price[3].text = VelrovoGoogleIAB.Instance.itemPrices["cbking_iap_04"];
     }
 
+    public void Purchase(int num)
+    {
+        buyNum = num;
+        VelrovoIABManager.Instance.OnBuyItem(cbking_iap[num], SuccessPurchase, FailPurchase, null);
+    }
+
     void SuccessPurchase()
     {
         if (buyNum == 0)

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CrossManager : MonoBehaviour
+{
+    public bool crossOn;
+    public Image crossImage;
+}
