@@ -1,5 +1,6 @@
 // The host: starts the app on the scene, runs Unity's player loop, and takes the typed commands a player's
-// touches and the scene's buttons would give, printing what each did.
+// touches and the scene's buttons would give, printing what each did. While the app is paused no frame runs:
+// a wait is the phone's real time passing in the background.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ public class Game
 {
     public static RewardServer rewardServer;
     public Scene scene;
+    bool paused;
 
     // A start of the app. A fresh device has no saved prefs and a store with nothing owed.
     public Game(int seed = 1, bool freshDevice = true)
@@ -83,7 +85,14 @@ public class Game
                 Call(words[1], words.Skip(2).ToArray());
                 break;
             case "wait":
-                EngineHost.RunSeconds(Number(words[1]));
+                if (paused)
+                {
+                    System.Threading.Thread.Sleep((int)(Number(words[1]) * 1000));
+                }
+                else
+                {
+                    EngineHost.RunSeconds(Number(words[1]));
+                }
                 Console.WriteLine("waited " + words[1] + " s");
                 break;
             case "key":
@@ -108,12 +117,14 @@ public class Game
                 Console.WriteLine(words[1] + " hit " + words[2]);
                 break;
             case "enter":
+                Named(words[1]).transform.position = Named(words[2]).transform.position;
                 EngineHost.Trigger(Named(words[1]), Named(words[2]));
                 Console.WriteLine(words[1] + " entered " + words[2]);
                 break;
             case "pause":
             case "resume":
-                SendToAll("OnApplicationPause", words[0] == "pause");
+                paused = words[0] == "pause";
+                SendToAll("OnApplicationPause", paused);
                 Console.WriteLine(words[0] == "pause" ? "app paused" : "app resumed");
                 break;
             case "quit":
@@ -201,8 +212,30 @@ public class Game
         BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         FieldInfo field = type.GetField(parts[1], flags);
         object value = field != null ? field.GetValue(component) : type.GetProperty(parts[1], flags).GetValue(component);
-        string text = value is IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>()) + "]" : Convert.ToString(value, CultureInfo.InvariantCulture);
+        string text = value is IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>().Select(Shown)) + "]" : Shown(value);
         Console.WriteLine(target + " = " + text);
+    }
+
+    // A label by its text, an object by whether it is shown, a value as it is.
+    static string Shown(object value)
+    {
+        if (value is Text label)
+        {
+            return label.text;
+        }
+        if (value is Toggle toggle)
+        {
+            return toggle.isOn ? "on" : "off";
+        }
+        if (value is Component component)
+        {
+            value = component.gameObject;
+        }
+        if (value is GameObject go)
+        {
+            return go.activeSelf ? "on" : "off";
+        }
+        return Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 
     static void Screen()
