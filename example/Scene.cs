@@ -40,6 +40,8 @@ public class Scene
     {
         "gameoverWindowContents", "stageLock", "stage10Lock", "battleLevelLock", "ballLock", "barLock", "ballBuyLock", "barBuyLock"
     };
+    // Labels that sit in windows the title does not show (the stage list, the localized captions).
+    static readonly HashSet<string> inClosedWindows = new HashSet<string> { "stageLevelNumLabel", "cbkStrikng" };
     readonly Dictionary<Type, Component> managers = new Dictionary<Type, Component>();
     readonly Queue<Component> unfilled = new Queue<Component>();
 
@@ -445,6 +447,7 @@ public class Scene
                     array = Array.CreateInstance(element, lengths.TryGetValue(key, out int n) || lengths.TryGetValue(field.Name, out n) ? n : 2);
                     field.SetValue(component, array);
                 }
+                Transform window = inClosedWindows.Contains(field.Name) ? Make<Transform>(key, false) : null;
                 for (int i = 0; i < array.Length; i++)
                 {
                     if (element == typeof(Color))
@@ -458,6 +461,10 @@ public class Scene
                     else if (!element.IsValueType && array.GetValue(i) == null)
                     {
                         array.SetValue(Placeholder(element, key + "[" + i + "]", field.Name), i);
+                        if (window != null)
+                        {
+                            ((Component)array.GetValue(i)).transform.SetParent(window);
+                        }
                     }
                 }
             }
