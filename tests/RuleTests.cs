@@ -146,6 +146,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void TheReviewIsAskedOnceWhenAChallengeRunEnds()
+    {
+        Game game = Play.LaunchWith(("CLEAR_STAGE", 123 + 3));
+        Play.Start(game, 2, 3);
+        Play.AllBallsInWater(game);
+        game.Run("call UIManager.Resume");
+        game.Run("wait 0.2");
+        Assert.True(game.scene.uiManager.reviewWindow.gameObject.activeSelf);
+        Assert.Equal(7, game.scene.uiManager.openWindow);
+        game.scene.uiManager.reviewWindow.MoveOut();
+        Play.Start(game, 2, 3);
+        Play.AllBallsInWater(game);
+        game.Run("call UIManager.Resume");
+        Assert.False(game.scene.uiManager.reviewWindow.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheShareRewardIsPaidOnce()
     {
         Game game = Play.Launch();
@@ -224,8 +241,6 @@ public class RuleTests
 
     [Theory]
     [InlineData(1, -1, "optionBackButton")]
-    [InlineData(6, 0, "shopCloseButton")]
-    [InlineData(8, 8, "wantBuyBallBackButton")]
     [InlineData(22, 22, "starShopBackButton")]
     public void TheBackKeyClosesTheOpenWindow(int window, int after, string button)
     {

@@ -15,7 +15,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.value; }
-        public override string ToString() { return value.ToString(); }
     }
 
     public struct ObscuredString
@@ -29,7 +28,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredString(string value) { return new ObscuredString(value); }
         public static implicit operator string(ObscuredString value) { return value.value; }
-        public override string ToString() { return value; }
     }
 
     public struct ObscuredBool
@@ -43,7 +41,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
         public static implicit operator bool(ObscuredBool value) { return value.value; }
-        public override string ToString() { return value.ToString(); }
     }
 
     public static class ObscuredPrefs
