@@ -27,6 +27,7 @@ public class Game
             ObscuredPrefs.DeleteAll();
             UnityPlayerActivity.current = new UnityPlayerActivity();
         }
+        // A new process: the game's static pools start empty.
         foreach (FieldInfo field in typeof(GameManager).GetFields(BindingFlags.Static | BindingFlags.Public))
         {
             foreach (IList pool in field.GetValue(null) is IList[] pools ? pools : new[] { (IList)field.GetValue(null) })
