@@ -3,6 +3,7 @@
 // its plainest form. Every other field the code reads gets a blank placeholder (Fill).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -170,37 +171,30 @@ public class Scene
         return ball;
     }
 
-    void BuildBalls()
+    BallControl[] Balls(string name, int count, bool rainbow, bool fever)
     {
-        int count = 10;
-        gameManager.ball = new GameObject[count];
-        gameManager._ballControl = new BallControl[count];
-        gameManager.ballRigidbody = playerControl.ball = new Rigidbody2D[count];
+        var balls = new BallControl[count];
         for (int i = 0; i < count; i++)
         {
-            BallControl ball = Ball("Ball_" + i, false, false);
-            gameManager.ball[i] = ball.gameObject;
-            gameManager._ballControl[i] = ball;
-            gameManager.ballRigidbody[i] = ball._rigidbody;
+            balls[i] = Ball(name + "_" + i, rainbow, fever);
         }
+        return balls;
+    }
+
+    void BuildBalls()
+    {
+        BallControl[] balls = Balls("Ball", 10, false, false);
+        gameManager._ballControl = balls;
+        gameManager.ball = balls.Select(b => b.gameObject).ToArray();
+        gameManager.ballRigidbody = playerControl.ball = balls.Select(b => b._rigidbody).ToArray();
         gameManager.startBall = new[] { gameManager.ballRigidbody[0], gameManager.ballRigidbody[1] };
         aiPlayer.ball = gameManager.ball[0].transform;
-        gameManager.feverBall = new GameObject[5];
-        playerControl.feverBall = new Rigidbody2D[5];
-        for (int i = 0; i < 5; i++)
-        {
-            BallControl ball = Ball("FeverBall_" + i, false, true);
-            gameManager.feverBall[i] = ball.gameObject;
-            playerControl.feverBall[i] = ball._rigidbody;
-        }
-        gameManager.rainbowBall = new GameObject[3];
-        playerControl.rainbowBall = new Rigidbody2D[3];
-        for (int i = 0; i < 3; i++)
-        {
-            BallControl ball = Ball("RainbowBall_" + i, true, false);
-            gameManager.rainbowBall[i] = ball.gameObject;
-            playerControl.rainbowBall[i] = ball._rigidbody;
-        }
+        BallControl[] feverBalls = Balls("FeverBall", 5, false, true);
+        gameManager.feverBall = feverBalls.Select(b => b.gameObject).ToArray();
+        playerControl.feverBall = feverBalls.Select(b => b._rigidbody).ToArray();
+        BallControl[] rainbowBalls = Balls("RainbowBall", 3, true, false);
+        gameManager.rainbowBall = rainbowBalls.Select(b => b.gameObject).ToArray();
+        playerControl.rainbowBall = rainbowBalls.Select(b => b._rigidbody).ToArray();
         playerControl.gameOverBall = Ball("TitleBall", false, false)._rigidbody;
     }
 
