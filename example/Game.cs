@@ -129,8 +129,7 @@ public class Game
                 Console.WriteLine(words[0] == "pause" ? "app paused" : "app resumed");
                 break;
             case "quit":
-                SendToAll("OnApplicationQuit", null);
-                EngineHost.quit = true;
+                EngineHost.Quit();
                 Console.WriteLine("app closed");
                 break;
             case "screen":
@@ -144,6 +143,9 @@ public class Game
                 break;
             case "get":
                 Get(words[1]);
+                break;
+            case "toggle":
+                Tap(words[1], words.Length > 2 ? int.Parse(words[2]) : -1);
                 break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
@@ -193,6 +195,11 @@ public class Game
     static void Call(string target, string[] args)
     {
         string[] parts = target.Split('.');
+        if (parts[0] == "VelrovoGoogleIAB" || parts[0] == "VelrovoIABManager" || target == "IAPManager.RecoveryPurchase")
+        {
+            Console.WriteLine("refused: " + target + " is the store's answer, and only the store gives it");
+            return;
+        }
         Component component = Find(parts[0]);
         MethodInfo method = component.GetType().GetMethods().First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
         ParameterInfo[] parameters = method.GetParameters();
@@ -215,6 +222,17 @@ public class Game
         object value = field != null ? field.GetValue(component) : type.GetProperty(parts[1], flags).GetValue(component);
         string text = value is IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>().Select(Shown)) + "]" : Shown(value);
         Console.WriteLine(target + " = " + text);
+    }
+
+    // A player's tap on a toggle: it flips and shows its new state.
+    static void Tap(string target, int index)
+    {
+        string[] parts = target.Split('.');
+        Component component = Find(parts[0]);
+        object value = component.GetType().GetField(parts[1]).GetValue(component);
+        var toggle = (Toggle)(index < 0 ? value : ((Array)value).GetValue(index));
+        toggle.isOn = !toggle.isOn;
+        Console.WriteLine(target + (index < 0 ? "" : " " + index) + " = " + Shown(toggle));
     }
 
     // A label by its text, an object by whether it is shown, a value as it is.

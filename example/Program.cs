@@ -21,7 +21,7 @@ public static class Program
         }
         var game = new Game(seed);
         game.GrantRewardStars(rewardStars);
-        Console.WriteLine("scene loaded; commands: call, wait, key escape, mouse, touch, hit, enter, pause, resume, quit, screen, show, get");
+        Console.WriteLine("scene loaded; commands: call, wait, key escape, mouse, touch, hit, enter, pause, resume, quit, screen, show, get, toggle");
         string line;
         while (!EngineHost.quit && (line = Console.ReadLine()) != null)
         {

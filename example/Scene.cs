@@ -30,7 +30,7 @@ public class Scene
         { "battleBonusStage", 4 }, { "rewardBox", 7 }, { "topBox", 5 }, { "topContectsBox", 5 }, { "itemSound", 6 },
         { "bonusScore", 6 }, { "bonusNumCount", 4 }, { "firstTutorialObject", 4 }, { "tutorialCircleColor", 4 },
         { "optionToggle", 3 }, { "PlayerControl.price", 3 }, { "IAPManager.price", 4 }, { "free", 3 }, { "slowItemToggle", 6 },
-        { "itemStarImgae", 3 }, { "itemStarText0", 3 }, { "itemStarText1", 3 }, { "shootPos", 4 }, { "itemGauge", 6 },
+        { "itemStarImgae", 3 }, { "itemStarText0", 3 }, { "itemStarText1", 3 }, { "itemGauge", 6 },
         { "ballLock", 20 }, { "ballPrice", 20 }, { "ballBox", 20 }, { "ballSprite", 20 }, { "buyBallEffect", 20 },
         { "barLock", 9 }, { "barPrice", 9 }, { "barBox", 9 }, { "barSprite", 9 }, { "buyBarEffect", 9 },
         { "description", 9 }, { "gameBar", 9 }, { "buyDescription", 9 }, { "ballBuyLock", 17 }, { "barBuyLock", 6 },
@@ -127,9 +127,16 @@ public class Scene
         playerControl.transform.position = new Vector3(0, -3.5f);
         playerControl._boxCollider = playerControl.gameObject.AddComponent<BoxCollider2D>();
         playerControl._boxCollider.size = new Vector2(1.3f, 0.25f);
-        playerControl._spriteRenderer = playerControl.gameObject.AddComponent<SpriteRenderer>();
+        playerControl._spriteRenderer = shopManager.barObject = playerControl.gameObject.AddComponent<SpriteRenderer>();
+        playerControl.shootPos = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            playerControl.shootPos[i] = Child(playerControl.gameObject, "ShootPos_" + i, (i % 2 == 0 ? -0.3f : 0.3f) * (1 + i / 2), 0.125f).transform;
+        }
+        gameManager.feverBallShootPos = playerControl.feverBallShootPos = Child(playerControl.gameObject, "FeverBallShootPos", 0, 0.125f).transform;
         GameObject upPlayer = Make<BoxCollider2D>("UpPlayer", false).gameObject;
         upPlayer.tag = "Player";
+        shopManager.barObject2 = upPlayer.AddComponent<SpriteRenderer>();
         upPlayer.transform.position = new Vector3(0, 3.1f);
         aiPlayer = Make<AIPlayer>("AIJoystick", false);
         aiPlayer.upPlayer = upPlayer;
@@ -186,6 +193,7 @@ public class Scene
         BallControl[] balls = Balls("Ball", 10, false, false);
         gameManager._ballControl = balls;
         gameManager.ball = balls.Select(b => b.gameObject).ToArray();
+        shopManager.ballObjcet = balls.Select(b => b._spriteRenderer).ToArray();
         gameManager.ballRigidbody = playerControl.ball = balls.Select(b => b._rigidbody).ToArray();
         gameManager.startBall = new[] { gameManager.ballRigidbody[0], gameManager.ballRigidbody[1] };
         aiPlayer.ball = gameManager.ball[0].transform;

@@ -195,6 +195,7 @@ public class JobTests
         Assert.False(game.scene.shopManager.ballLock[3].activeSelf);
         Assert.Equal(3, ObscuredPrefs.GetInt("BALL_NUM", 0));
         Assert.Equal("Ball 4", game.scene.shopManager.ballName.text);
+        Assert.Same(game.scene.shopManager.ballSprite[3], game.scene.gameManager._ballControl[0]._spriteRenderer.sprite);
         game.Run("call ShopManager.WantBuyBar 1");
         game.Run("call ShopManager.Buy");
         Assert.Equal(34, game.scene.uiManager.openWindow);
@@ -208,6 +209,7 @@ public class JobTests
         game.Run("call IAPManager.GetPrice");
         Assert.Equal(new[] { "$2.00", "$3.00", "$5.00", "$10.00" }, game.scene.iapManager.price.Select(p => p.text));
         game.Run("call IAPManager.Purchase 1");
+        game.Run("call VelrovoIABManager.OnPurchaseFinished cbking_iap_02");
         game.Run("wait 0.1");
         Assert.Equal(25, game.scene.uiManager.openWindow);
         Assert.True(game.scene.gameManager.purchaseFailWindow.gameObject.activeSelf);
@@ -254,6 +256,7 @@ public class JobTests
         Assert.Equal(0, game.scene.uiManager.openWindow);
         game.Run("call UIManager.QuitGame");
         Assert.True(EngineHost.quit);
+        Assert.Contains("session stop", game.scene.gameManager.googleAnalytics.hits);
     }
 
     [Fact]

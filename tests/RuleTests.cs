@@ -353,9 +353,12 @@ public class RuleTests
         Assert.False(jelly.activeSelf);
 
         game.Run("call ShopManager.ChoiceBar 0");
+        Assert.Same(game.scene.shopManager.gameBar[0], game.scene.playerControl._spriteRenderer.sprite);
+        Assert.Same(game.scene.shopManager.gameBar[0], game.scene.playerControl.upPlayer.GetComponent<SpriteRenderer>().sprite);
         game.Run("call PlayerControl.ItemActive 1");
         game.Run("wait 0.5");
         GameObject bullet = EngineHost.Objects.First(o => o.activeInHierarchy && o.name.StartsWith("Bullet_"));
+        Assert.InRange(bullet.transform.position.y - game.scene.playerControl.transform.position.y, 0f, 0.2f);
         jelly = Play.Jellies()[0];
         game.Run("enter " + bullet.name + " " + jelly.name);
         game.Run("wait 0.15");
@@ -393,12 +396,13 @@ public class RuleTests
             Assert.Equal("공 1", game.scene.shopManager.ballName.text);
             Assert.True(game.scene.stringManager.purchaseRule.activeSelf);
             Assert.True(ui.agreeWindow.gameObject.activeSelf);
-            ui.agreeToggle[0].isOn = true;
+            game.Run("toggle UIManager.agreeToggle 0");
             game.Run("call UIManager.AgreeCheck");
             Assert.True(ui.agreeWindow.gameObject.activeSelf);
-            ui.agreeToggle[1].isOn = true;
+            game.Run("toggle UIManager.agreeToggle 1");
             Assert.Contains("Button clicked: UIManager.startButton", game.Run("call UIManager.AgreeCheck"));
             Assert.False(ui.agreeWindow.gameObject.activeSelf);
+            Assert.False(ui._audioSource.mute);
             Assert.Equal(1, ObscuredPrefs.GetInt("AGREE", 0));
             game.Run("call GameManager.StageLevelSet 4");
             Assert.Equal("5단계", game.scene.gameManager.stageLabel[0].text);

@@ -56,7 +56,7 @@ namespace UnityEngine
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
-            EngineHost.quit = true;
+            EngineHost.Quit();
         }
     }
 

@@ -272,6 +272,16 @@ namespace UnityEngine
             SendAll(b, "OnTriggerEnter2D", a.GetComponent<Collider2D>());
         }
 
+        // The app closes: OnApplicationQuit to every object, and no frame runs after.
+        public static void Quit()
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                SendAll(go, "OnApplicationQuit", null);
+            }
+            quit = true;
+        }
+
         public static void SendAll(GameObject go, string message, object argument)
         {
             foreach (Component c in go.components.ToArray())
