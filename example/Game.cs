@@ -212,14 +212,20 @@ public class Game
         method.Invoke(component, values);
     }
 
-    static void Get(string target)
+    // Type.member: that field or property of the first object of that type.
+    static object Member(string target)
     {
         string[] parts = target.Split('.');
         Component component = Find(parts[0]);
         Type type = component.GetType();
         BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         FieldInfo field = type.GetField(parts[1], flags);
-        object value = field != null ? field.GetValue(component) : type.GetProperty(parts[1], flags).GetValue(component);
+        return field != null ? field.GetValue(component) : type.GetProperty(parts[1], flags).GetValue(component);
+    }
+
+    static void Get(string target)
+    {
+        object value = Member(target);
         string text = value is IEnumerable list && !(value is string) ? "[" + string.Join(", ", list.Cast<object>().Select(Shown)) + "]" : Shown(value);
         Console.WriteLine(target + " = " + text);
     }
@@ -227,9 +233,7 @@ public class Game
     // A player's tap on a toggle: it flips and shows its new state.
     static void Tap(string target, int index)
     {
-        string[] parts = target.Split('.');
-        Component component = Find(parts[0]);
-        object value = component.GetType().GetField(parts[1]).GetValue(component);
+        object value = Member(target);
         var toggle = (Toggle)(index < 0 ? value : ((Array)value).GetValue(index));
         toggle.isOn = !toggle.isOn;
         Console.WriteLine(target + (index < 0 ? "" : " " + index) + " = " + Shown(toggle));

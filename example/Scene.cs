@@ -128,10 +128,11 @@ public class Scene
         playerControl._boxCollider = playerControl.gameObject.AddComponent<BoxCollider2D>();
         playerControl._boxCollider.size = new Vector2(1.3f, 0.25f);
         playerControl._spriteRenderer = shopManager.barObject = playerControl.gameObject.AddComponent<SpriteRenderer>();
+        float[] shootX = { -0.3f, 0.3f, -0.6f, 0.6f };
         playerControl.shootPos = new Transform[4];
         for (int i = 0; i < 4; i++)
         {
-            playerControl.shootPos[i] = Child(playerControl.gameObject, "ShootPos_" + i, (i % 2 == 0 ? -0.3f : 0.3f) * (1 + i / 2), 0.125f).transform;
+            playerControl.shootPos[i] = Child(playerControl.gameObject, "ShootPos_" + i, shootX[i], 0.125f).transform;
         }
         gameManager.feverBallShootPos = playerControl.feverBallShootPos = Child(playerControl.gameObject, "FeverBallShootPos", 0, 0.125f).transform;
         GameObject upPlayer = Make<BoxCollider2D>("UpPlayer", false).gameObject;
