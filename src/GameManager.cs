@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
     WaitForSeconds warningDelay = new WaitForSeconds(0.5f);
     private void Awake()
     {
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("OPEN_LOCK_STAGE", stage10Lock.Length);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("OPEN_LOCK_STAGE", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("OPEN_LOCK_STAGE", 1));
         if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("FIRST_TIME_DATE", System.DateTime.Today.ToString()) == System.DateTime.Today.ToString())
         {
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("FIRST_TIME_DATE", System.DateTime.Today.ToString());

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -264,6 +266,16 @@ public class JobTests
     {
         Game game = Play.Launch();
         Assert.Equal(SystemInfo.deviceUniqueIdentifier.Substring(SystemInfo.deviceUniqueIdentifier.Length - 12), game.scene.velrovoDoor.userIdLabel.text);
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        WWW.hostAddresses["rewards.example:33364"] = "127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        game.Run("call VelrovoDoor.VelrovoDoorCall");
+        game.Run("wait 0.1");
+        WWW.hostAddresses["rewards.example:33364"] = Game.rewardServer.address;
+        Assert.Equal(21, game.scene.uiManager.openWindow);
+        Assert.True(game.scene.velrovoDoor.zenDeskConfirmWindow.gameObject.activeSelf);
+        Assert.True(game.scene.velrovoDoor.zendeskLabel[0].activeSelf);
         game.GrantRewardStars(30);
         game.Run("call VelrovoDoor.VelrovoDoorCall");
         game.Run("wait 0.1");

@@ -328,6 +328,7 @@ public class RuleTests
     public void AFinishedStageBlockOpensTheNextThroughTheRewardWindow()
     {
         Game game = Play.LaunchWith(("CLEAR_STAGE", 123 + 10));
+        Assert.True(game.scene.gameManager.stage10Lock[1].activeSelf);
         game.Run("call GameManager.OpenStage 3");
         Assert.Equal(0, game.scene.uiManager.openWindow);
         game.Run("call GameManager.OpenStage 2");
@@ -336,6 +337,9 @@ public class RuleTests
         game.Run("call UIManager.RewardButtonClick");
         game.Run("wait 1.1");
         Assert.Equal(2, ObscuredPrefs.GetInt("OPEN_LOCK_STAGE", 0));
+        game = Play.Launch(false);
+        Assert.False(game.scene.gameManager.stage10Lock[1].activeSelf);
+        Assert.True(game.scene.gameManager.stage10Lock[2].activeSelf);
     }
 
     [Fact]

@@ -57,7 +57,7 @@ public class VelrovoDoor : MonoBehaviour
         www = new WWW(url);
         yield return www;
         numText = www.text.ToString();
-        num = Convert.ToInt32(numText);
+        int.TryParse(numText, out num);
         
         if (num > 0)
         {
