@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -266,10 +264,9 @@ public class JobTests
     {
         Game game = Play.Launch();
         Assert.Equal(SystemInfo.deviceUniqueIdentifier.Substring(SystemInfo.deviceUniqueIdentifier.Length - 12), game.scene.velrovoDoor.userIdLabel.text);
-        var closed = new TcpListener(IPAddress.Loopback, 0);
-        closed.Start();
-        WWW.hostAddresses["rewards.example:33364"] = "127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port;
-        closed.Stop();
+        var offline = new RewardServer();
+        offline.Stop();
+        WWW.hostAddresses["rewards.example:33364"] = offline.address;
         game.Run("call VelrovoDoor.VelrovoDoorCall");
         game.Run("wait 0.1");
         WWW.hostAddresses["rewards.example:33364"] = Game.rewardServer.address;
