@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
     public GameObject[] rewardBox;
     public Text ball100Score;
     public Text ball100Star;
-    bool allClaer;
+    bool allClear;
     int leftjelly;
     int leftjelly2;
     public GameObject[] topBox;
@@ -431,12 +431,12 @@ public class GameManager : MonoBehaviour
         {
             for (int i = 0; i < 40; i++)
             {
-                GameObject jerryObj = Instantiate(leftJellyPrefab[j]);
-                jerryObj.name = "LeftJelly_" + j + "_" + i;
-                jerryObj.transform.SetParent(jellyMoveBox[0]);
-                jerryObj.SetActive(false);
-                leftJellyPool[j].Add(jerryObj);
-                _stageJellyMaker.stageJelly[j].Add(jerryObj.GetComponent<JellyControl>());
+                GameObject jellyObj = Instantiate(leftJellyPrefab[j]);
+                jellyObj.name = "LeftJelly_" + j + "_" + i;
+                jellyObj.transform.SetParent(jellyMoveBox[0]);
+                jellyObj.SetActive(false);
+                leftJellyPool[j].Add(jellyObj);
+                _stageJellyMaker.stageJelly[j].Add(jellyObj.GetComponent<JellyControl>());
             }
         }
     }
@@ -446,12 +446,12 @@ public class GameManager : MonoBehaviour
         {
             for (int i = 0; i < 40; i++)
             {
-                GameObject jerryObj = Instantiate(rightJellyPrefab[j]);
-                jerryObj.name = "RightJelly_" + j + "_" + i;
-                jerryObj.transform.SetParent(jellyMoveBox[1]);
-                jerryObj.SetActive(false);
-                rightJellyPool[j].Add(jerryObj);
-                _stageJellyMaker.stageJelly[j].Add(jerryObj.GetComponent<JellyControl>());
+                GameObject jellyObj = Instantiate(rightJellyPrefab[j]);
+                jellyObj.name = "RightJelly_" + j + "_" + i;
+                jellyObj.transform.SetParent(jellyMoveBox[1]);
+                jellyObj.SetActive(false);
+                rightJellyPool[j].Add(jellyObj);
+                _stageJellyMaker.stageJelly[j].Add(jellyObj.GetComponent<JellyControl>());
             }
         }
     }
@@ -501,10 +501,10 @@ public class GameManager : MonoBehaviour
     {
         for (int i = 0; i < 10; i++)
         {
-            GameObject jerryMakerObj = Instantiate(jellyMakerPrefab);
-            jerryMakerObj.name = "jellyMaker" + i;
-            jerryMakerObj.SetActive(false);
-            jellyMakerPool.Add(jerryMakerObj);
+            GameObject jellyMakerObj = Instantiate(jellyMakerPrefab);
+            jellyMakerObj.name = "jellyMaker" + i;
+            jellyMakerObj.SetActive(false);
+            jellyMakerPool.Add(jellyMakerObj);
         }
     }
     void CreateItem()
@@ -674,14 +674,14 @@ public class GameManager : MonoBehaviour
         StopCoroutine("Ball100ModeStart");
         StopCoroutine("LeftTimeDown");
         StopCoroutine("StageModeStart");
-        StopCoroutine("ReadyStartDilogCoroutine");
+        StopCoroutine("ReadyStartDialogCoroutine");
         readyDialog[0].SetActive(false);
         readyDialog[1].SetActive(false);
         _playerControl.slowAble = false;
         player.transform.position = Vector2.up * player.transform.position.y;
         if (gameMode == 0)
         {
-            StartCoroutine("ReadyStartDilogCoroutine");
+            StartCoroutine("ReadyStartDialogCoroutine");
         }
         else if (gameMode == 1)
         {
@@ -753,7 +753,7 @@ public class GameManager : MonoBehaviour
     {
         feverStart = true;
     }
-    IEnumerator ReadyStartDilogCoroutine()
+    IEnumerator ReadyStartDialogCoroutine()
     {
         yield return battleStartDelay;
         readyDialog[0].SetActive(true);
@@ -1411,7 +1411,7 @@ public class GameManager : MonoBehaviour
     }
     public void AllClearCheck()
     {
-        allClaer = true;
+        allClear = true;
         leftjelly = 0;
         for (int j = 0; j < 2; j++)
         {
@@ -1419,7 +1419,7 @@ public class GameManager : MonoBehaviour
             {
                 if (rightJellyPool[j][i].activeSelf)
                 {
-                    allClaer = false;
+                    allClear = false;
                     leftjelly = 4;
                     break;
                 }
@@ -1431,7 +1431,7 @@ public class GameManager : MonoBehaviour
             {
                 if (leftJellyPool[j][i].activeSelf)
                 {
-                    allClaer = false;
+                    allClear = false;
                     leftjelly = 4;
                     break;
                 }
@@ -1441,7 +1441,7 @@ public class GameManager : MonoBehaviour
         {
             if (rightJellyPool[2][i].activeSelf)
             {
-                allClaer = false;
+                allClear = false;
                 leftjelly += 1;
             }
         }
@@ -1449,7 +1449,7 @@ public class GameManager : MonoBehaviour
         {
             if (leftJellyPool[2][i].activeSelf)
             {
-                allClaer = false;
+                allClear = false;
                 leftjelly += 1;
             }
         }
@@ -1457,10 +1457,10 @@ public class GameManager : MonoBehaviour
         {
             if (bossJellyObject[i].gameObject.activeSelf)
             {
-                allClaer = false;
+                allClear = false;
             }
         }
-        if (allClaer)
+        if (allClear)
         {
             if (!gameOver)
             {
@@ -1873,7 +1873,7 @@ public class GameManager : MonoBehaviour
             battleStarGetBox.SetActive(false);
             FirstTimeExperienceCheck(gameMode + 2);
             StopCoroutine("Ball100ModeStart");
-            StopCoroutine("ReadyStartDilogCoroutine");
+            StopCoroutine("ReadyStartDialogCoroutine");
             StopCoroutine("LeftTimeDown");
             readyDialog[0].SetActive(false);
             readyDialog[1].SetActive(false);

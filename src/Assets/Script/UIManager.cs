@@ -97,14 +97,14 @@ public class UIManager : MonoBehaviour {
 	private WaitForSeconds modeContentsMoveDelay = new WaitForSeconds(0.005f);
 	private Vector3 modeContentsMoveValue = new Vector3(58, 0, 0);
 	private Vector3 modeContentsResetValue = new Vector3(696, 0, 0);
-	private Color alpaControl = new Color(0f, 0f, 0f, 0.02f);
+	private Color alphaControl = new Color(0f, 0f, 0f, 0.02f);
 	public bool fadeOut;
 	public  int firstTutorial;
 	public GameObject[] firstTutorialObject;
 	public SpriteRenderer tutorialCircle;
 	public Color[] tutorialCircleColor;
 	public GameObject tutorialMask;
-	private WaitForSeconds firstTutorialDealy = new WaitForSeconds(0.05f);
+	private WaitForSeconds firstTutorialDelay = new WaitForSeconds(0.05f);
 	public GAui feverWindow;
 	private int feverWindowCount;
 	public GAui waveWindow;
@@ -525,12 +525,12 @@ public class UIManager : MonoBehaviour {
 		startLogo.SetActive (true);
 		var delay = new WaitForSecondsRealtime (0.01f);
 		for(int i=0;i<10;i++){
-			logoImage.color += alpaControl;
+			logoImage.color += alphaControl;
 			yield return delay;
 		}
 		_audioSource.PlayOneShot (introSound);
 		for(int i=10;i<50;i++){
-			logoImage.color += alpaControl;
+			logoImage.color += alphaControl;
 			yield return delay;
 		}
 		yield return new WaitForSecondsRealtime (0.5f);
@@ -546,7 +546,7 @@ public class UIManager : MonoBehaviour {
 		_gameManager.BestScoreSet ();
 		var delay = new WaitForSecondsRealtime (0.01f);
 		for(int i=0;i<50;i++){
-			logoImage.color -= alpaControl;
+			logoImage.color -= alphaControl;
 			yield return delay;
 		}
 		System.GC.Collect();
@@ -596,7 +596,7 @@ public class UIManager : MonoBehaviour {
 			firstTutorial = 5;
 			ObscuredPrefs.SetInt ("FIRST_TUTORIAL", 5);
 		}
-		yield return firstTutorialDealy;
+		yield return firstTutorialDelay;
 		openWindow = -3;
 		Time.timeScale = 0f;
 		tutorialMask.transform.position = pos;

@@ -197,15 +197,15 @@ public class JellyControl : MonoBehaviour {
             }
             else
             {
-                StartCoroutine("ExpoldeCoroutine");
+                StartCoroutine("ExplodeCoroutine");
             }
         }
         else
         {
-            StartCoroutine("ExpoldeCoroutine");
+            StartCoroutine("ExplodeCoroutine");
         }
     }
-    IEnumerator ExpoldeCoroutine()
+    IEnumerator ExplodeCoroutine()
     {
         _gameManager.PopSoundPlay();
         yield return explodeDelay;
