@@ -810,7 +810,7 @@ public class GameManager : MonoBehaviour
         {
             for (int i = 0; i < _ballControl.Length; i++)
             {
-                _ballControl[i].speed = battleModeLevel + (speedUpCount - 1) * 0.5f;
+                _ballControl[i].speed = (gameMode == 4 ? 6f : Mathf.Min(battleModeLevel, 7.5f)) + (speedUpCount - 1) * 0.5f;
             }
             BigBallSoundPlay();
             for (int i = 0; i < speedUpDialog.Length; i++)
@@ -1683,7 +1683,7 @@ public class GameManager : MonoBehaviour
         {
             for (int i = 0; i < _ballControl.Length; i++)
             {
-                _ballControl[i].speed = battleModeLevel;
+                _ballControl[i].speed = Mathf.Min(battleModeLevel, 7.5f);
             }
             leftBallCanvas.SetActive(false);
             topContents.SetActive(false);
@@ -1893,7 +1893,7 @@ public class GameManager : MonoBehaviour
                 speedUpCount = 1;
                 for (int i = 0; i < _ballControl.Length; i++)
                 {
-                    _ballControl[i].speed = battleModeLevel;
+                    _ballControl[i].speed = gameMode == 4 ? 6f : Mathf.Min(battleModeLevel, 7.5f);
                 }
 
                 if (ball[0].transform.position.y < 0)

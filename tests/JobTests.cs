@@ -107,13 +107,19 @@ public class JobTests
     [Fact]
     public void SkippingWavesCostsStars()
     {
-        Game game = Play.LaunchWith(("MAX_WAVE", 7), ("STAR", 123 + 30), ("FIRST_TUTORIAL", 5));
+        Game game = Play.LaunchWith(("MAX_WAVE", 7), ("STAR", 123 + 30), ("FIRST_TUTORIAL", 5), ("FEVER_COUNT", 2));
         Play.Start(game, 0);
         Assert.Equal(12, game.scene.uiManager.openWindow);
         Assert.Equal("10", game.scene.uiManager.waveWindowStarLabel.text);
         game.Run("call GameManager.SkipWave");
         Assert.Equal("WAVE 5", game.scene.gameManager.stageLevelLabel.text);
         Assert.Equal(123 + 20, ObscuredPrefs.GetInt("STAR", 0));
+        // A second tap before the first one's black-out ends: the fever window that opens stays up over a stopped game.
+        game.Run("call GameManager.SkipWave");
+        game.Run("wait 0.5");
+        Assert.True(game.scene.uiManager.feverWindow.gameObject.activeSelf);
+        Assert.True(game.scene.uiManager.blackImage[0].activeSelf);
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
@@ -170,6 +176,7 @@ public class JobTests
     public void TwoTouchesMoveTheTwoBars()
     {
         Game game = Play.Launch();
+        game.Run("call GameManager.BattleModeLevelSet 35");
         Play.Start(game, 4);
         game.Run("call PlayerControl.Press true");
         game.Run("call PlayerControl.UpPress true");
@@ -179,6 +186,9 @@ public class JobTests
         Assert.True(game.scene.gameManager.upPlayer.transform.position.x > 1f);
         game.Run("enter Ball_0 Water");
         game.Run("wait 3");
+        Assert.Equal(6f, game.scene.gameManager._ballControl[0].speed);
+        game.Run("call JellyMaker.MakeJelly");
+        Assert.Equal(6.5f, game.scene.gameManager._ballControl[0].speed);
         game.Run("enter Ball_0 Water");
         game.Run("wait 1");
         Assert.Equal(new[] { 2, 0 }, game.scene.gameManager.battleScore);
@@ -200,6 +210,16 @@ public class JobTests
         game.Run("call ShopManager.Buy");
         Assert.Equal(34, game.scene.uiManager.openWindow);
         Assert.True(game.scene.shopManager.barLock[1].activeSelf);
+        // A cheaper one bought after a dearer one keeps what the dearer one opened, after a restart too.
+        game = Play.LaunchWith(("STAR", 123 + 1000));
+        foreach (string want in new[] { "WantBuyBall 3", "WantBuyBall 1", "WantBuyBar 2", "WantBuyBar 1" })
+        {
+            game.Run("call ShopManager." + want);
+            game.Run("call ShopManager.Buy");
+        }
+        game = Play.Launch(false);
+        Assert.False(game.scene.shopManager.ballBuyLock[4].activeSelf);
+        Assert.False(game.scene.shopManager.barBuyLock[3].activeSelf);
     }
 
     [Fact]

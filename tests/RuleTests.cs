@@ -313,9 +313,14 @@ public class RuleTests
         Assert.True(game.scene.playerControl.free[0].activeSelf);
         game.Run("call PlayerControl.SlowItemOnOff 0");
         game.Run("call PlayerControl.Press true");
+        game.Run("call PlayerControl.Press false");
+        game.Run("call PlayerControl.Press true");
         game.Run("wait 0.3");
         Assert.Equal(4, Play.Active("Ball_"));
         Assert.True(ObscuredPrefs.GetBool("CHALLENGE_ITEM_USE_0", false));
+        game.Run("call PlayerControl.Press false");
+        game.Run("call PlayerControl.SlowItemOnOff 0");
+        Assert.Equal(123, game.scene.gameManager.star);
         Play.Start(game, 2, 0);
         game.Run("call PlayerControl.Press false");
         Assert.True(game.scene.playerControl.price[0].activeSelf);
@@ -386,6 +391,12 @@ public class RuleTests
         }
         Assert.Equal(1, ObscuredPrefs.GetInt("BATTLE_REWARD_0", 0));
         Assert.Equal(123 + 250 + 10, ObscuredPrefs.GetInt("STAR", 0));
+        // A high level's speed is held at 7.5, from the start and after a point.
+        Play.Start(game, 3, 35);
+        Assert.Equal(7.5f, game.scene.gameManager._ballControl[0].speed);
+        game.Run("enter Ball_0 TopZone");
+        game.Run("wait 3");
+        Assert.Equal(7.5f, game.scene.gameManager._ballControl[0].speed);
     }
 
     [Fact]

@@ -175,7 +175,7 @@ public class ShopManager : MonoBehaviour
 			
 			buyBallEffect [num].SetActive (true);
 			
-			ObscuredPrefs.SetInt ("BALL_BUY_LOCK", num);
+			ObscuredPrefs.SetInt ("BALL_BUY_LOCK", Mathf.Max (num, ObscuredPrefs.GetInt ("BALL_BUY_LOCK", 0)));
 			BuyLockCheck ();	
 			_gameManager.StarConsumCheck (0, num);
 		} else {
@@ -199,7 +199,7 @@ public class ShopManager : MonoBehaviour
 			
 			buyBarEffect [num].SetActive (true);
 			
-			ObscuredPrefs.SetInt ("BAR_BUY_LOCK", num);
+			ObscuredPrefs.SetInt ("BAR_BUY_LOCK", Mathf.Max (num, ObscuredPrefs.GetInt ("BAR_BUY_LOCK", 0)));
 			BuyLockCheck ();
 			_gameManager.StarConsumCheck (1, num);
 		} else {

@@ -118,6 +118,16 @@ namespace UnityEngine
         {
             return (int)Math.Floor(f);
         }
+
+        public static float Min(float a, float b)
+        {
+            return Math.Min(a, b);
+        }
+
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
+        }
     }
 
     public static class Random

@@ -508,6 +508,8 @@ public class UIManager : MonoBehaviour {
 			blackImage [num].SetActive (false);
 		} else if(num == 5 && Time.timeScale == 0){
 			blackImage [num].SetActive (false);
+		} else if (num == 0) {
+			StartCoroutine ("BlackOutCoroutine", num);
 		} else {
 			StartCoroutine (BlackOutCoroutine(num));
 		}
@@ -613,7 +615,7 @@ public class UIManager : MonoBehaviour {
 				waveScore = ObscuredPrefs.GetInt ("WAVE_SCORE_" + (maxWave / 2).ToString (), 0);
 				waveWindowScoreLabel.text = StringManager.currentString[4] + " " + (waveScore-123).ToString ();
 				openWindow = 12;
-				StopCoroutine (BlackOutCoroutine (0));
+				StopCoroutine ("BlackOutCoroutine");
 				blackImage [0].SetActive (true);
 				Time.timeScale = 0;
 				waveWindow.gameObject.SetActive (true);
@@ -625,7 +627,7 @@ public class UIManager : MonoBehaviour {
 				waveScore = ObscuredPrefs.GetInt ("WAVE_SCORE_5", 0);
 				waveWindowScoreLabel.text = StringManager.currentString[4] + " " + (waveScore-123).ToString ();
 				openWindow = 12;
-				StopCoroutine (BlackOutCoroutine (0));
+				StopCoroutine ("BlackOutCoroutine");
 				blackImage [0].SetActive (true);
 				Time.timeScale = 0;
 				waveWindow.gameObject.SetActive (true);
@@ -640,7 +642,7 @@ public class UIManager : MonoBehaviour {
 		ObscuredPrefs.SetInt ("FEVER_COUNT", feverWindowCount);
 		if (feverWindowCount % 4 == 0) {
 			openWindow = 4;
-			StopCoroutine (BlackOutCoroutine (0));
+			StopCoroutine ("BlackOutCoroutine");
 			blackImage [0].SetActive (true);
 			Time.timeScale = 0;
 			feverWindow.gameObject.SetActive (true);

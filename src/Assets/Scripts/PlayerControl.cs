@@ -501,16 +501,22 @@ public class PlayerControl : MonoBehaviour
     {
         if (slowItemToggle[1].activeSelf)
         {
+            slowItemToggle[0].SetActive(true);
+            slowItemToggle[1].SetActive(false);
             StartCoroutine(ChallengeItemUseCoroutine(0));
         }
 
         if (slowItemToggle[3].activeSelf)
         {
+            slowItemToggle[2].SetActive(true);
+            slowItemToggle[3].SetActive(false);
             StartCoroutine(ChallengeItemUseCoroutine(1));
         }
 
         if (slowItemToggle[5].activeSelf)
         {
+            slowItemToggle[4].SetActive(true);
+            slowItemToggle[5].SetActive(false);
             StartCoroutine(ChallengeItemUseCoroutine(2));
         }
     }
